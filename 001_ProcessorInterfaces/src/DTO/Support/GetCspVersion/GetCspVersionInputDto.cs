@@ -1,0 +1,11 @@
+using Processor.Interfaces.DTO.BaseInfo;
+
+namespace Processor.Interfaces.DTO.Support.GetCspVersion
+{
+    /// <summary>
+    /// Входной класс интерфейса GetCspVersion
+    /// </summary>
+    public class GetCspVersionInputDto: MinimalInputUniversalObjectDto
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Processor.Interfaces.Exceptions
+{
+    /// <summary>
+    /// Exception raised while processing a password; both constructors keep the base Exception
+    /// behaviour.
+    /// </summary>
+    [Serializable]
+    public class PasswordProcessingException : Exception
+    {
+        public PasswordProcessingException(){}
+
+        public PasswordProcessingException(string name) : base(name) {}
+    }
+}

@@ -1,0 +1,22 @@
+using System.Threading.Tasks;
+using Processor.Interfaces.DTO.Token.TokenInitialize;
+
+namespace Processor.Processors.Token
+{
+    /// <summary>
+    /// Always reports the number 1 without touching any token; the input is ignored.
+    /// </summary>
+    public class GetTokenInitializeHandler : ProcessHandlerBase<TokenInitializeInputDto, TokenInitializeOutputDto>
+    {
+        public override string[] Methods { get; } = { Processor.Interfaces.Const.MethodNames.TokenInitialize };
+
+        public GetTokenInitializeHandler(System.IServiceProvider h)
+        {
+        }
+
+        public override Task<TokenInitializeOutputDto> Handler(TokenInitializeInputDto input)
+        {
+            return Task.FromResult(new TokenInitializeOutputDto {Number = 1});
+        }
+    }
+}
