@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
+using Helpers.Business;
 using Helpers.Exceptions;
 using Microsoft.Extensions.Logging;
 using Processor.Details;

@@ -8,7 +8,7 @@ namespace Processor.Interfaces.DTO
     /// letters.
     /// </summary>
     [DataContract]
-    public class UniversalErrorResultDto
+    public partial class UniversalErrorResultDto
     {
         /// <summary>
         /// The serialized names match those of ResultDto, so error and normal replies share field
@@ -20,10 +20,16 @@ namespace Processor.Interfaces.DTO
         [DataMember(Name = "AdditiveInformation")]
         public string AdditiveInformation { get; set; } = null;
 
-        [DataMember(Name = "Error")]
-        public string Error { get; set; } = null;
-
         [DataMember(Name = "ErrorType")]
         public string ErrorType { get; set; } = null;
+
+        public UniversalErrorResultDto()
+        {
+        }
+
+        public UniversalErrorResultDto(string error)
+        {
+            Error = error;
+        }
     }
 }

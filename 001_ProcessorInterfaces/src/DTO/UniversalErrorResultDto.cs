@@ -5,7 +5,7 @@ namespace Processor.Interfaces.DTO
     /// <summary>
     /// Ообобщенный класс результата для ошибки
     /// </summary>
-    public class UniversalErrorResultDto
+    public partial class UniversalErrorResultDto
     {
         /// <summary>
         /// Текст ошибки

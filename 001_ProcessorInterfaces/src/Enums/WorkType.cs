@@ -23,6 +23,24 @@ namespace Processor.Interfaces.Enums
         /// Создание и хранение от имени текущего пользователя
         /// </summary>
         [EnumMember(Value = "byCurrentUser")]
-        ByCurrentUser = 3
+        ByCurrentUser = 3,
+
+        /// <summary>
+        /// Служба работает от имени системы
+        /// </summary>
+        [EnumMember(Value = "serviceCurrentUser")]
+        ServiceCurrentUser = 4,
+
+        /// <summary>
+        /// Служба работает от имени текущего пользователя
+        /// </summary>
+        [EnumMember(Value = "localCurrentUser")]
+        LocalCurrentUser = 5,
+
+        /// <summary>
+        /// Служба работает от имени другого пользователя
+        /// </summary>
+        [EnumMember(Value = "serviceOtherUser")]
+        ServiceOtherUser = 6
     }
 }

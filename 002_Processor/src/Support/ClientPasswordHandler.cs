@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
+using Processor.Interfaces.DTO;
 using Processor.Interfaces.DTO.PinClient.ClientPinInput;
 using Processor.Interfaces.Exceptions;
 using Transport.Interfaces;

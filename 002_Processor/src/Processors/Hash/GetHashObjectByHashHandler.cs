@@ -37,10 +37,10 @@ namespace Processor.Processors.Hash
             // here instead of the unsupported-algorithm exception.
             switch (input.HashAlgorithm.ToLower())
             {
-                case "provgost2012256": { return HashAlgorithm.Gost3411_2012_256; }
-                case "provgost2012512": { return HashAlgorithm.Gost3411_2012_512; }
+                case "provgost2012256": { return HashAlgorithm.GOST_R3411_2012_256; }
+                case "provgost2012512": { return HashAlgorithm.GOST_R3411_2012_512; }
                 // This name maps to the older 34.11-94 algorithm, not to a 2012 variant.
-                case "provgost2001dh": { return HashAlgorithm.Gost3411_94; }
+                case "provgost2001dh": { return HashAlgorithm.GOST_R3411_94; }
                 default: throw new Exception("Unsupported hash algorithm");
             }
         }

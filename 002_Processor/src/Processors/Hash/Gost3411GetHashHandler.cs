@@ -32,7 +32,7 @@ namespace Processor.Processors.Hash
             
             return new Gost3411GetHashOutputDto
             {
-                Hash = Convert.ToBase64String(_iTxCrossCrypto.Hash.CalcHash(inputContent, HashAlgorithm.Gost3411_2012_256))
+                Hash = Convert.ToBase64String(_iTxCrossCrypto.Hash.CalcHash(inputContent, HashAlgorithm.GOST_R3411_2012_256))
             };
         }
     }

@@ -8,6 +8,7 @@ using TA.TxCrossCrypto.Integration.Extensions;
 using Transport.Interfaces.Details;
 using TxCrossCrypto.Interface;
 using TxCrossCrypto.Interface.Base;
+using XmlSigner = TxCrossCrypto.Interface.XmlSigner;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Processor.Processors.Sign;

@@ -8,7 +8,7 @@ namespace Processor.Processors.Token
     /// </summary>
     public class GetTokenInitializeHandler : ProcessHandlerBase<TokenInitializeInputDto, TokenInitializeOutputDto>
     {
-        public override string[] Methods { get; } = { Processor.Interfaces.Const.MethodNames.TokenInitialize };
+        public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.TokenInitialize };
 
         public GetTokenInitializeHandler(System.IServiceProvider h)
         {

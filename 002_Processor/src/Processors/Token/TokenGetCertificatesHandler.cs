@@ -9,7 +9,7 @@ namespace Processor.Processors.Token
     /// </summary>
     public class TokenGetCertificatesHandler : ProcessHandlerBase<TokenGetCertificatesInputDto, GetCertInfoOutputDto>
     {
-        public override string[] Methods { get; } = { Processor.Interfaces.Const.MethodNames.TokenGetCertificates };
+        public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.TokenGetCertificates };
 
         public TokenGetCertificatesHandler(System.IServiceProvider h)
         {

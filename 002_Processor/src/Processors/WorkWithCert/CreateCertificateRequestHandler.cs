@@ -23,7 +23,7 @@ namespace Processor.Processors.WorkWithCert
             _doclinerStatus = doclinerStatus;
             _txCrossCrypto = txCrossCrypto;
         }
-        public override string[] Methods => new[] { Processor.Interfaces.Const.MethodNames.CreateCertificateRequest };
+        public override string[] Methods => new[] { global::Processor.Interfaces.Const.MethodNames.CreateCertificateRequest };
 
         public override Task<OutputDto> Handler(InputDto input)
         {

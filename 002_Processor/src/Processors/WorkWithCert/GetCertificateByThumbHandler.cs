@@ -18,7 +18,7 @@ namespace Processor.Processors.WorkWithCert
         private readonly ITxCrossCrypto _iTxCrossCrypto;
         private readonly IDoclinerStatus _doclinerStatus;
 
-        public override string[] Methods { get; } = {Processor.Interfaces.Const.MethodNames.GetCertificateByThumb};
+        public override string[] Methods { get; } = {global::Processor.Interfaces.Const.MethodNames.GetCertificateByThumb};
 
         public GetCertificateByThumbHandler(IDoclinerStatus doclinerStatus, ITxCrossCrypto iTxCrossCrypto)
         {

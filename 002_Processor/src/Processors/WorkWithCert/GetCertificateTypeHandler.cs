@@ -15,7 +15,7 @@ namespace Processor.Processors.WorkWithCert
     {
         private readonly ITxCrossCrypto _iTxCrossCrypto;
 
-        public override string[] Methods { get; } = {Processor.Interfaces.Const.MethodNames.GetCertificateType};
+        public override string[] Methods { get; } = {global::Processor.Interfaces.Const.MethodNames.GetCertificateType};
 
 
         public GetCertificateTypeHandler(System.IServiceProvider provider)

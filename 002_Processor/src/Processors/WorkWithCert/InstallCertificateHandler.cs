@@ -30,7 +30,7 @@ namespace Processor.Processors.WorkWithCert
             _logger = logger;
         }
 
-        public override string[] Methods => new[] {Processor.Interfaces.Const.MethodNames.InstallCertificate};
+        public override string[] Methods => new[] {global::Processor.Interfaces.Const.MethodNames.InstallCertificate};
 
         public override Task<OutputDto> Handler(InputDto input)
         {

@@ -27,7 +27,7 @@ namespace Processor.Processors.WorkWithCert
             _doclinerStatus = doclinerStatus;
         }
 
-        public override string[] Methods => new[] {Processor.Interfaces.Const.MethodNames.LoadAllCerts};
+        public override string[] Methods => new[] {global::Processor.Interfaces.Const.MethodNames.LoadAllCerts};
 
         public override Task<OutputDto> Handler(InputDto input)
         {

@@ -16,7 +16,7 @@ namespace Processor.Processors.WorkWithCert
     {
         private readonly ITxCrossCrypto _iTxCrossCrypto;
 
-        public override string[] Methods { get; } = { Processor.Interfaces.Const.MethodNames.MrGetCertificate };
+        public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.MrGetCertificate };
         
         public MrGetCertificateHandler(System.IServiceProvider provider)
         {

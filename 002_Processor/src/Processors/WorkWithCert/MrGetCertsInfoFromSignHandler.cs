@@ -18,7 +18,7 @@ namespace Processor.Processors.WorkWithCert
     {
         private readonly ITxCrossCrypto _iTxCrossCrypto;
 
-        public override string[] Methods { get; } = { Processor.Interfaces.Const.MethodNames.MrGetCertsInfoFromSign };
+        public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.MrGetCertsInfoFromSign };
         
         public MrGetCertsInfoFromSignHandler(System.IServiceProvider provider)
         {

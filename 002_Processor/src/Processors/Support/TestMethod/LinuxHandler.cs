@@ -1,6 +1,7 @@
 using Helpers.Business;
 using Microsoft.Extensions.Logging;
 using Processor.Interfaces.DTO.Support.TestMethod;
+using Processor.Interfaces.Support;
 using Processor.Processors.Support.TestMethod.Models;
 using System;
 using System.Diagnostics;

@@ -1,0 +1,11 @@
+// Stand-in for the outside crypto library TxCrossCrypto (see README): a working replacement built on served packages.
+namespace TxCrossCrypto.Implementation
+{
+    public class SignOperations
+    {
+        public Pkcs7Signer Pkcs7 { get; init; }
+        public RawSigner Raw { get; init; }
+        public XmlService Xml { get; init; }
+        public SoapService Soap { get; init; }
+    }
+}
