@@ -25,12 +25,19 @@ namespace TxCrossCrypto.Implementation
         public ICrossCryptoCallback Callback { get; }
 
         /// <summary>
-        /// The certificate's private key; throws when the library holds none for it.
+        /// The certificate's private key, from the certificate itself or from the personal store
+        /// copy of it; throws when the library holds none for it.
         /// </summary>
         public RSA GetPrivateKey(X509Certificate2Tx certificate)
         {
-            return certificate.Certificate.GetRSAPrivateKey()
-                   ?? throw new CryptographicException($"Не найден закрытый ключ сертификата [{certificate.Thumbprint}]");
+            var key = certificate.Certificate.GetRSAPrivateKey();
+            if (key != null) return key;
+            foreach (var stored in CertificatesWithKeys())
+            {
+                if (key == null && stored.Thumbprint == certificate.Thumbprint) key = stored.GetRSAPrivateKey();
+                stored.Dispose();
+            }
+            return key ?? throw new CryptographicException($"Не найден закрытый ключ сертификата [{certificate.Thumbprint}]");
         }
 
         /// <summary>
