@@ -32,6 +32,11 @@ namespace TxCrossCrypto.Implementation
             Keys = keys;
         }
 
+        /// <summary>
+        /// The provider name GetCspVersion reports.
+        /// </summary>
+        public const string ProviderName = "TxCrossCrypto stand-in provider";
+
         public TxHash Hash { get; }
         public SignOperations Sign { get; }
         public VerifyOperations VerifySign { get; }
@@ -47,7 +52,8 @@ namespace TxCrossCrypto.Implementation
         /// </summary>
         public CspVersion GetCspVersion(CspType cspType)
         {
-            throw new NotSupportedException(nameof(GetCspVersion));
+            var version = typeof(TxCrossCryptoService).Assembly.GetName().Version;
+            return new CspVersion { ProvName = ProviderName, MajorVer = (uint)version.Major, MinorVer = (uint)version.Minor };
         }
     }
 }
