@@ -1,7 +1,10 @@
 // Stand-in for the outside crypto library TxCrossCrypto (see README): a working replacement built on served packages.
-using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
 using TxCrossCrypto.Interface.Data.InternalAbstract;
 
 namespace TxCrossCrypto.Implementation
@@ -18,9 +21,37 @@ namespace TxCrossCrypto.Implementation
             _keys = keys;
         }
 
-        public void Encrypt(Stream content, Stream output, List<X509Certificate2Tx> recipients) =>
-            throw new NotSupportedException(nameof(Encrypt));
+        /// <summary>
+        /// Envelopes the content for every recipient, each by issuer and serial number.
+        /// </summary>
+        public void Encrypt(Stream content, Stream output, List<X509Certificate2Tx> recipients)
+        {
+            var envelope = new EnvelopedCms(new ContentInfo(TxCertStore.ReadAll(content)));
+            envelope.Encrypt(new CmsRecipientCollection(SubjectIdentifierType.IssuerAndSerialNumber,
+                                                        new X509Certificate2Collection(recipients.Select(r => r.Certificate).ToArray())));
+            output.Write(envelope.Encode());
+        }
 
-        public void Decrypt(Stream encrypted, Stream output) => throw new NotSupportedException(nameof(Decrypt));
+        /// <summary>
+        /// Opens the envelope with the key of the first recipient whose certificate and key the library holds.
+        /// </summary>
+        public void Decrypt(Stream encrypted, Stream output)
+        {
+            var envelope = new EnvelopedCms();
+            envelope.Decode(TxCertStore.ReadAll(encrypted));
+            var certificates = _keys.CertificatesWithKeys();
+            try
+            {
+                var recipient = envelope.RecipientInfos.Cast<RecipientInfo>()
+                                        .FirstOrDefault(r => certificates.Any(c => r.RecipientIdentifier.MatchesCertificate(c)))
+                                ?? throw new CryptographicException("Не найден закрытый ключ ни одного из получателей зашифрованного сообщения!");
+                envelope.Decrypt(recipient, new X509Certificate2Collection(certificates.ToArray()));
+            }
+            finally
+            {
+                certificates.ForEach(c => c.Dispose());
+            }
+            output.Write(envelope.ContentInfo.Content);
+        }
     }
 }
