@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using TxCrossCrypto.Implementation;
 using TxCrossCrypto.Interface;
@@ -39,7 +40,15 @@ namespace TA.TxCrossCrypto.Integration.Model
             chain.ChainPolicy.RevocationMode = _params.CheckCrl ? X509RevocationMode.Online : X509RevocationMode.NoCheck;
             chain.ChainPolicy.VerificationFlags = _params.CheckChain ? X509VerificationFlags.NoFlag : X509VerificationFlags.AllFlags;
             if (!_params.CheckTimeValidity) chain.ChainPolicy.VerificationFlags |= X509VerificationFlags.IgnoreNotTimeValid;
-            return chain.Build(certificate.Certificate);
+            try
+            {
+                return chain.Build(certificate.Certificate);
+            }
+            catch (CryptographicException)
+            {
+                // the platform cannot read the key (GOST on OpenSSL), so no chain can be built
+                return false;
+            }
         }
     }
 }
