@@ -28,8 +28,8 @@ namespace TA.TxCrossCrypto.Integration.Extensions
         private const string Title = "2.5.4.12";
         private const string GivenName = "2.5.4.42";
         private const string Email = "1.2.840.113549.1.9.1";
-        private const string Inn = "1.2.643.3.131.1.1";
-        private const string InnFl = "1.2.643.100.4";
+        private const string Inn = "1.2.643.100.4";
+        private const string InnFl = "1.2.643.3.131.1.1";
         private const string Ogrn = "1.2.643.100.1";
         private const string Snils = "1.2.643.100.3";
         private const string DateFormat = "dd.MM.yyyy HH:mm:ss";

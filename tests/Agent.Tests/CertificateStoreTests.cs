@@ -68,7 +68,7 @@ namespace Agent.Tests
             {
                 ["cn"] = "Иванов " + id, ["o"] = "ООО Ромашка", ["ou"] = "Бухгалтерия", ["title"] = "Директор", ["surName"] = "Иванов",
                 ["givenName"] = "Иван Иванович", ["country"] = "RU", ["state"] = "77 Москва", ["locality"] = "Москва",
-                ["street"] = "ул. Тверская, 1", ["email"] = "ivanov@example.ru", ["inn"] = "007701234567", ["innFl"] = "7701234567",
+                ["street"] = "ул. Тверская, 1", ["email"] = "ivanov@example.ru", ["inn"] = "7701234567", ["innFl"] = "771234567890",
                 ["ogrn"] = "1027700132195", ["snils"] = "12345678901", ["serialNumber"] = "01020304", ["issuer"] = leaf.Issuer,
                 ["eku"] = "1.3.6.1.5.5.7.3.2, 1.3.6.1.5.5.7.3.4", ["publicKeyBodyInBase64"] = Convert.ToBase64String(leaf.GetPublicKey()),
                 ["publicKeyOID"] = "1.2.840.113549.1.1.1", ["rootThumb"] = ca.Thumbprint, ["rootSerialNumber"] = ca.SerialNumber,
@@ -155,7 +155,7 @@ namespace Agent.Tests
             var expected = new Dictionary<string, string>
             {
                 ["org"] = "ООО Ромашка", ["cn"] = "Иванов " + id, ["cnIssuer"] = "Иванов " + id, ["sn"] = "Иванов",
-                ["gn"] = "Иван Иванович", ["inn"] = "007701234567", ["snils"] = "12345678901", ["serial"] = created.SerialNumber,
+                ["gn"] = "Иван Иванович", ["inn"] = "7701234567", ["snils"] = "12345678901", ["serial"] = created.SerialNumber,
                 ["authorityKeyIdentifier"] = Convert.ToHexString(ski.SubjectKeyIdentifierBytes.Span), ["subject"] = created.Subject
             };
             Assert.Equal(expected, expected.ToDictionary(p => p.Key, p => desc.GetProperty(p.Key).GetString()));
@@ -246,7 +246,7 @@ namespace Agent.Tests
             name.Add("2.5.4.4", "Иванов");
             name.Add("2.5.4.42", "Иван Иванович");
             name.AddEmailAddress("ivanov@example.ru");
-            name.Add("1.2.643.3.131.1.1", "007701234567", UniversalTagNumber.NumericString);
+            name.Add("1.2.643.3.131.1.1", "771234567890", UniversalTagNumber.NumericString);
             name.Add("1.2.643.100.4", "7701234567", UniversalTagNumber.NumericString);
             name.Add("1.2.643.100.1", "1027700132195", UniversalTagNumber.NumericString);
             name.Add("1.2.643.100.3", "12345678901", UniversalTagNumber.NumericString);
