@@ -97,7 +97,8 @@ namespace TxCrossCrypto.Implementation
 
         private X509Certificate2Tx Find(Func<X509Certificate2, bool> match, ICertificateTxValidator validator, string what)
         {
-            var found = Load(StoreName).Where(match).Select(c => new X509Certificate2Tx(c)).ToList();
+            var found = Load(StoreName).Where(match).Select(c => new X509Certificate2Tx(c))
+                                       .Concat(StoreName == "My" ? _keys.FindOnTokens(match) : new()).ToList();
             var valid = found.FirstOrDefault(c => Keep(c, validator));
             found.Where(c => c != valid).ToList().ForEach(c => c.Dispose());
             return valid ?? throw new CryptographicException(
