@@ -33,7 +33,7 @@ namespace JalmevoAgent
             var lockFile = configuration["Agent:LockFile"];
             if (string.IsNullOrEmpty(lockFile))
                 lockFile = Path.Combine(Path.GetTempPath(), $"jalmevo-agent-{Environment.UserName}.lock");
-            services.AddSingleton<IApplicationLocker>(new ApplicationLocker(lockFile));
+            services.AddSingleton<IApplicationLocker>(_ => new ApplicationLocker(lockFile));
             services.AddScoped<ICrossCryptoCallback, CrossCryptoCallback>();
             var storageRoot = configuration["TxCrossCrypto:StorageRoot"];
             if (!string.IsNullOrEmpty(storageRoot)) TxCrossCryptoFactoryWrapper.StorageRoot = storageRoot;

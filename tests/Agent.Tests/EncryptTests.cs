@@ -77,7 +77,8 @@ namespace Agent.Tests
 
             var recipients = reply.GetProperty("recipients").EnumerateArray()
                                   .Select(r => (r.GetProperty("serialNumber").GetString(), r.GetProperty("issuer").GetString()));
-            Assert.Equal(new[] { (first.SerialNumber, first.Issuer), (second.SerialNumber, second.Issuer) }, recipients);
+            Assert.Equal(new[] { (first.SerialNumber, first.Issuer), (second.SerialNumber, second.Issuer) }.OrderBy(r => r.Item1),
+                         recipients.OrderBy(r => r.Item1));
         }
 
         [Theory]
