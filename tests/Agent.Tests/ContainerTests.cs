@@ -96,6 +96,28 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public async Task TokenCertificate_DecryptsAndIsListed()
+        {
+            Token(9105);
+            var (_, issued) = await RequestAndInstall(Slot(9105), null);
+            var thumbs = new[] { issued.Thumbprint };
+
+            var content = B64("encrypted for a token's key");
+            var encrypted = await _agent.Call(new { methodName = "MrEncrypt", content, publicKeysArrayThumb = thumbs });
+            Assert.Equal(content, Text(await _agent.Call(new { methodName = "MrDecrypt", enc_content = Text(encrypted, "enc_content") }), "dec_content"));
+
+            const string envelope = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:Item xmlns:m=\"urn:test\">Книга</m:Item></soap:Body></soap:Envelope>";
+            var soap = await _agent.Call(new { methodName = "EncryptSOAP", content = B64(envelope), publicKeysArrayThumb = thumbs, publicKeysArrayThumbSender = thumbs });
+            var decrypted = await _agent.Call(new { methodName = "DecryptSoapMy", content = Text(soap, "enc_content") });
+            Assert.Contains("<m:Item xmlns:m=\"urn:test\">Книга</m:Item>", Encoding.UTF8.GetString(Convert.FromBase64String(Text(decrypted, "dec_content"))));
+
+            var listed = (await _agent.Call(new { methodName = "LoadAllCerts", ServerTime = 0L })).GetProperty("certs").EnumerateArray()
+                                                                                                  .Single(c => Text(c, "thumb") == issued.Thumbprint);
+            Assert.Equal(9105UL, listed.GetProperty("tokenInfo").GetProperty("slotId").GetUInt64());
+            Assert.Equal(TokenType, listed.GetProperty("tokenInfo").GetProperty("tokenType").GetUInt32());
+        }
+
+        [Fact]
         public async Task LocalRequest_SignedBySelectedCertificate()
         {
             using var signer = TestCertificates.InstallRsa("CN=Container Request Signer");

@@ -113,6 +113,12 @@ namespace TxCrossCrypto.Implementation
         }
 
         /// <summary>
+        /// Every certificate whose private key the library holds: those of the personal stores, then those on the tokens.
+        /// </summary>
+        public List<X509Certificate2Tx> CertificatesWithKeysAndTokens() =>
+            CertificatesWithKeys().Select(c => new X509Certificate2Tx(c)).Concat(FindOnTokens(_ => true)).ToList();
+
+        /// <summary>
         /// Every certificate of the user's and the machine's personal stores that has a private key.
         /// </summary>
         public List<X509Certificate2> CertificatesWithKeys()

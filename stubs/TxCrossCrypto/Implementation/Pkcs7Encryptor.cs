@@ -39,13 +39,17 @@ namespace TxCrossCrypto.Implementation
         {
             var envelope = new EnvelopedCms();
             envelope.Decode(TxCertStore.ReadAll(encrypted));
-            var certificates = _keys.CertificatesWithKeys();
+            var certificates = _keys.CertificatesWithKeysAndTokens();
             try
             {
-                var recipient = envelope.RecipientInfos.Cast<RecipientInfo>()
-                                        .FirstOrDefault(r => certificates.Any(c => r.RecipientIdentifier.MatchesCertificate(c)))
-                                ?? throw new CryptographicException("Не найден закрытый ключ ни одного из получателей зашифрованного сообщения!");
-                envelope.Decrypt(recipient, new X509Certificate2Collection(certificates.ToArray()));
+                var (recipient, certificate) = envelope.RecipientInfos.Cast<RecipientInfo>()
+                                                       .SelectMany(r => certificates.Where(c => r.RecipientIdentifier.MatchesCertificate(c.Certificate))
+                                                                                    .Select(c => (r, c)))
+                                                       .FirstOrDefault();
+                if (recipient == null)
+                    throw new CryptographicException("Не найден закрытый ключ ни одного из получателей зашифрованного сообщения!");
+                using var key = _keys.GetPrivateKey(certificate);
+                envelope.Decrypt(recipient, key);
             }
             finally
             {

@@ -140,11 +140,11 @@ namespace TxCrossCrypto.Implementation
         }
 
         /// <summary>
-        /// Decrypts with the keys of the certificates in the personal stores.
+        /// Decrypts with the keys of the certificates in the personal stores and on the tokens.
         /// </summary>
         public void Decrypt(Stream content, Stream output)
         {
-            var certificates = _keys.CertificatesWithKeys().Select(c => new X509Certificate2Tx(c)).ToList();
+            var certificates = _keys.CertificatesWithKeysAndTokens();
             try
             {
                 Decrypt(content, output, certificates);

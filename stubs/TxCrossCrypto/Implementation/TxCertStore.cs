@@ -54,7 +54,7 @@ namespace TxCrossCrypto.Implementation
         }
 
         public List<X509Certificate2Tx> GetAllCertificates(ICertificateTxValidator validator) =>
-            Load(StoreName).Select(c => new X509Certificate2Tx(c)).Where(c => Keep(c, validator)).ToList();
+            WithTokens(c => true).Where(c => Keep(c, validator)).ToList();
 
         public void Add(X509Certificate2Tx certificate)
         {
@@ -97,13 +97,19 @@ namespace TxCrossCrypto.Implementation
 
         private X509Certificate2Tx Find(Func<X509Certificate2, bool> match, ICertificateTxValidator validator, string what)
         {
-            var found = Load(StoreName).Where(match).Select(c => new X509Certificate2Tx(c))
-                                       .Concat(StoreName == "My" ? _keys.FindOnTokens(match) : new()).ToList();
+            var found = WithTokens(match);
             var valid = found.FirstOrDefault(c => Keep(c, validator));
             found.Where(c => c != valid).ToList().ForEach(c => c.Dispose());
             return valid ?? throw new CryptographicException(
                 $"Не найден действительный сертификат {what} в хранилище [{_location}\\{StoreName}]");
         }
+
+        /// <summary>
+        /// The store's certificates that match, then for the store "My" those on the tokens.
+        /// </summary>
+        private List<X509Certificate2Tx> WithTokens(Func<X509Certificate2, bool> match) =>
+            Load(StoreName).Where(match).Select(c => new X509Certificate2Tx(c))
+                           .Concat(StoreName == "My" ? _keys.FindOnTokens(match) : new()).ToList();
 
         private static bool Keep(X509Certificate2Tx certificate, ICertificateTxValidator validator) =>
             validator == null || validator.IsValid(certificate);
