@@ -144,7 +144,7 @@ namespace Processor
             
             _logger.LogTrace($"Input command from websocket: '{input}'");
 
-            var task        = (Task)concreteHandlerInfo.HandlerMainMethodInfo.Invoke(concreteHandlerInfo.Handler, System.Reflection.BindingFlags.DoNotWrapExceptions, null, new[] {inputDto}, null);
+            var task        = (Task)concreteHandlerInfo.HandlerMainMethodInfo.Invoke(concreteHandlerInfo.Handler, new[] {inputDto});
             if (task == null) throw new NotSupportedException();
             await task;
             var resultProperty = task.GetType().GetProperty("Result");

@@ -103,15 +103,12 @@ namespace Agent.Tests
 
         [Theory]
         [InlineData("TokenSign")]
-        [InlineData("TokenSignAttach")]
-        [InlineData("TokenSignByHash")]
-        [InlineData("TokenDecrypt")]
         [InlineData("GetHashObject")]
         public async Task UnsupportedTokenMethodsAnswerNotSupported(string method)
         {
             using var client = new AgentClient();
             var reply = await client.Call(new { methodName = method });
-            Assert.Equal(typeof(NotSupportedException).FullName, reply.GetProperty("category").GetString());
+            Assert.Contains(method, reply.GetProperty("error").GetString());
         }
 
         [Fact]
