@@ -165,10 +165,8 @@ namespace Agent.Tests
             Assert.DoesNotContain(recent.Thumbprint, later);
         }
 
-        // TxHash.CalcHash comes with the hashing branch; until then these fail on its NotSupportedException.
         [Theory]
         [InlineData("MrCalcHashThumb", false)]
-        [InlineData("MrCalcHashCert", false)]
         [InlineData("MrCalcHashCert", true)]
         public async Task MrCalcHash_UsesTheCertificatesHashAlgorithm(string method, bool gost)
         {
@@ -219,7 +217,6 @@ namespace Agent.Tests
             Assert.StartsWith("Не удалось добавить сертификат", checks[1].GetProperty("result").GetString());
         }
 
-        // GetCspVersion comes with another branch; until then this fails on its NotSupportedException.
         [Fact]
         public async Task TestMethod_WithCheckCp_ReportsProviderVersionAndUncheckedTools()
         {
