@@ -118,7 +118,7 @@ namespace Agent.Tests
         }
 
         [Fact]
-        public async Task LocalRequest_SignedBySelectedCertificate()
+        public async Task Request_SignedBySelectedCertificateOnlyWhenAsked()
         {
             using var signer = TestCertificates.InstallRsa("CN=Container Request Signer");
             var reply = await _agent.Call(new { methodName = "CreateCertificateRequest", DN = "CN=Signed Request",
@@ -132,6 +132,12 @@ namespace Agent.Tests
             Assert.Equal(signer.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
             Assert.Equal("CN=Signed Request", CertificateRequest.LoadSigningRequest(cms.ContentInfo.Content, HashAlgorithmName.SHA256).SubjectName.Name);
             Assert.False(reply.GetProperty("certExpired").GetBoolean());
+
+            Token(9106);
+            var unsigned = await _agent.Call(new { methodName = "CreateCertificateRequest", DN = "CN=Unsigned Token Request",
+                                                   selectedThumb = signer.Thumbprint, signRequest = false, tokenInfo = Slot(9106) });
+            Assert.Equal("CN=Unsigned Token Request", CertificateRequest.LoadSigningRequest(Convert.FromBase64String(Text(unsigned, "bdrequest")),
+                                                                                             HashAlgorithmName.SHA256).SubjectName.Name);
         }
 
         [Fact]

@@ -46,9 +46,8 @@ namespace Processor.Processors.WorkWithCert
             else
             {
                 var createResult = _txCrossCrypto.ReenroleManager.CreateCertificateRequest(input.ConvertToTokenReq());
-                // On the token path SignRequest is not checked, so any non-empty thumbprint causes
-                // signing.
-                if (!string.IsNullOrEmpty(input.SelectThumb))
+                // As on the local path, both a thumbprint and the SignRequest flag are needed.
+                if (!string.IsNullOrEmpty(input.SelectThumb) && input.SignRequest)
                 {
                     var (signByte, isExpired) = SignAttachByCategory(createResult.BdRequest, input);
                     return Task.FromResult(createResult.ConvertOutDto(signByte, isExpired));
