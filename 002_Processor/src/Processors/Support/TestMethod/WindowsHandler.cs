@@ -209,9 +209,11 @@ namespace Processor.Processors.Support.TestMethod
 			var result = new CheckCpResult();
 			try
 			{
-				// This is a fixed WOW6432Node path, so the 32-bit view is read regardless of the
-				// OS bitness.
-				var installKeyPath = @"SOFTWARE\Wow6432Node\Microsoft\Cryptography\Defaults\Provider\Crypto-Pro GOST R 34.10-2001 Cryptographic Service Provider";
+				// On a 64-bit OS the provider registers under the 32-bit view (WOW6432Node), as in
+				// GetRgnStatus.
+				var installKeyPath = @"SOFTWARE\Microsoft\Cryptography\Defaults\Provider\Crypto-Pro GOST R 34.10-2001 Cryptographic Service Provider";
+				if (Environment.Is64BitOperatingSystem)
+					installKeyPath = @"SOFTWARE\Wow6432Node\Microsoft\Cryptography\Defaults\Provider\Crypto-Pro GOST R 34.10-2001 Cryptographic Service Provider";
 
                 // -- Запрашиваем вычисление параметров ключа --//
                 using var cspKey = Registry.LocalMachine.OpenSubKey(installKeyPath, RegistryKeyPermissionCheck.ReadSubTree);
