@@ -69,11 +69,12 @@ namespace Processor
             _stopwatch.Restart();
             var methodName = GetMethod(input);
             _logger.LogInformation("Попытка вызвать из вебсокета метод: " + methodName + ". Идентификатор запроса: " + traceIdentifier);
+            ProcessorHandlerInfo handler = null;
             try
             {
                 // A concrete handler wins; the universal handler is used only when the name is not
                 // registered.
-                var handler = _handlers.TryGetValue(methodName, out var concreteHandlerInfo)
+                handler = _handlers.TryGetValue(methodName, out var concreteHandlerInfo)
                                   ? concreteHandlerInfo
                                   : _universalMethodHandler;
                 if (handler == null)
@@ -105,7 +106,8 @@ namespace Processor
             catch (Exception ex)
             {
                 _logger.LogError(ex, "Ошибка при работе метода ["+methodName+"]");
-                _statisticsCollector.AddMethod(methodName, _stopwatch.Elapsed, StatMethodCallResultType.Error);
+                // An unsupported method has been counted as such already.
+                if (handler != null) _statisticsCollector.AddMethod(methodName, _stopwatch.Elapsed, StatMethodCallResultType.Error);
                 return new ProcessingResult(_serializer.Serialize(GenerateErrorDesc(ex, traceIdentifier)));
             }
             finally
@@ -157,10 +159,9 @@ namespace Processor
 
         private string GetMethod(string input)
         {
-            // Throws if the input has no method name, since ToLower is called on it; that happens
-            // outside Process's try block.
+            // A missing method name gives an empty name, which no concrete handler claims.
             var data = _serializer.Deserialize<MinimalInputUniversalObjectDto>(input);
-            return data.MethodName.ToLower();
+            return data.MethodName?.ToLower() ?? string.Empty;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Agent.Tests
                 var notJson = await Exchange(socket, "not json");
                 Assert.Equal("System.Text.Json.JsonException", notJson.GetProperty("category").GetString());
                 var noMethod = await Exchange(socket, "{}");
-                Assert.Equal(typeof(NullReferenceException).FullName, noMethod.GetProperty("category").GetString());
+                Assert.Equal("Не были переданы названия методов!", noMethod.GetProperty("error").GetString());
                 Assert.Equal(1, (await Exchange(socket, "{\"methodName\":\"TokenInitialize\"}")).GetProperty("result").GetInt32());
             }
             finally
