@@ -123,7 +123,7 @@ namespace TxCrossCrypto.Implementation
             {
                 using var store = new X509Store(storeName, _location);
                 store.Open(OpenFlags.ReadOnly | OpenFlags.OpenExistingOnly);
-                return store.Certificates.Cast<X509Certificate2>().ToList();
+                return store.Certificates.ToList();
             }
             catch (CryptographicException)
             {

@@ -58,8 +58,7 @@ namespace Processor.Processors.Encrypt
                 certificates?.ForEach(cert => cert.Dispose());
             }
 
-            var rs = new MrEncryptOutDto {EncContent = Convert.ToBase64String(encContent.ToArray())};
-            return rs;
+            return new MrEncryptOutDto {EncContent = Convert.ToBase64String(encContent.ToArray())};
         }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Processor.Interfaces.Const;
-using Processor.Interfaces.DTO.BaseInfo;
 using Processor.Interfaces.DTO.Hash.MrCalcHashCert;
 using TA.TxCrossCrypto.Integration.Extensions;
 using TA.TxCrossCrypto.Integration.Interfaces;
@@ -50,11 +49,11 @@ namespace Processor.Processors.Hash
             // The name comparison ignores case. Any method name other than MrCalcHashCert,
             // including MrCalcHashThumb, searches by the personal certificate thumbprint.
             return input.MethodName.Equals(MethodNames.MrCalcHashCert, StringComparison.InvariantCultureIgnoreCase)
-                ? _iTxCrossCrypto.GetCertificateBySearchType(input as MinimalInputUniversalObjectDto, new CertFindParams
+                ? _iTxCrossCrypto.GetCertificateBySearchType(input, new CertFindParams
                 {
                     TypeToSearchBy = CertParams.subjectName, DataToSearch = input.Cert
                 })
-                : _iTxCrossCrypto.GetCertificateBySearchType(input as MinimalInputUniversalObjectDto, 
+                : _iTxCrossCrypto.GetCertificateBySearchType(input, 
                     new CertFindParams
                     {
                         TypeToSearchBy = CertParams.personalCertThumb, DataToSearch = input.CertThumb

@@ -70,10 +70,6 @@ namespace Processor.Processors.WorkWithCert
         private void InstallCertWithContainerDuplicate(InputDto input,
             InstallCertificateParams installCertParams)
         {
-            // This is the same object as installCertParams, so the container name set below is
-            // part of the install call.
-            InstallCertificateParams param = installCertParams;
-
             var manager = _txCrossCrypto.ReenroleManager;
 
             var duplicateParam = new CreateContainerDublicateParams()
@@ -86,7 +82,7 @@ namespace Processor.Processors.WorkWithCert
 
             // The key container is copied into the current user's location first, and the
             // certificate is then bound to the copy's name.
-            param.ContainerName = manager.CreateContainerDublicate(duplicateParam);
+            installCertParams.ContainerName = manager.CreateContainerDublicate(duplicateParam);
             _txCrossCrypto.ReenroleManager.InstallCertificate(installCertParams);
         }
 
