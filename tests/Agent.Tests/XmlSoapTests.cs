@@ -67,9 +67,6 @@ namespace Agent.Tests
             }
         }
 
-        /// <summary>
-        /// Needs the result converter ConvertCheckSignResult.
-        /// </summary>
         [Fact]
         public async Task VerifySignatureSoap_ChecksEverySignature()
         {
