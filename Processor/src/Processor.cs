@@ -126,13 +126,13 @@ namespace Processor
         public UniversalErrorResultDto GenerateErrorDesc(Exception ex, string traceIdentifier, string errorType)
         {
             var errTxt          = ex.GetAllInnerExceptionMessage();
-            var errInvolveText  = $@"Произошла ошибка при обработке подключения с id [{traceIdentifier}]: " + ex.GetAllInnerExceptionMessage();
-            if (!string.IsNullOrEmpty(errorType)) errInvolveText = errorType;
+            var errorInfoText   = $@"Произошла ошибка при обработке подключения с id [{traceIdentifier}]: " + ex.GetAllInnerExceptionMessage();
+            if (!string.IsNullOrEmpty(errorType)) errorInfoText = errorType;
             return new UniversalErrorResultDto
             {
                 Error     = errTxt,
                 Category  = ex.GetType().ToString(),
-                ErrorInfo = errInvolveText
+                ErrorInfo = errorInfoText
             };
         }
 

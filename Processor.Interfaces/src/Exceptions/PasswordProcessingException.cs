@@ -11,6 +11,6 @@ namespace Processor.Interfaces.Exceptions
     {
         public PasswordProcessingException(){}
 
-        public PasswordProcessingException(string name) : base(name) {}
+        public PasswordProcessingException(string message) : base(message) {}
     }
 }

@@ -44,10 +44,10 @@ namespace Processor.Details
 
         private static ProcessorHandlerInfo MakeMe(IProcessHandlerBase handler)
         {
-            var h = handler.GetType();
+            var handlerType = handler.GetType();
             // GetMethod by name alone throws AmbiguousMatchException if the handler type has more
             // than one public Handler overload.
-            var handlerMainMethodInfo = h.GetMethod(HandlerName) ?? throw new InvalidOperationException(h.Name + " does not implement handler method " + HandlerName);
+            var handlerMainMethodInfo = handlerType.GetMethod(HandlerName) ?? throw new InvalidOperationException(handlerType.Name + " does not implement handler method " + HandlerName);
             // First throws if Handler takes no parameters; only the first parameter is taken as
             // input.
             var inputType = handlerMainMethodInfo.GetParameters().First().ParameterType;

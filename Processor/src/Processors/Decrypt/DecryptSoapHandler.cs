@@ -30,11 +30,11 @@ namespace Processor.Processors.Decrypt
             if (string.IsNullOrEmpty(input.Content))
                 throw new ArgumentException("Передан пустой контент для дешифровки soap!");
             
-            var listOfCert =  CertInfoHelper.GetCertFindParamList(input.PublicKeysArrayBase64, input.PublicKeysArrayThumb);
+            var certFindParams =  CertInfoHelper.GetCertFindParamList(input.PublicKeysArrayBase64, input.PublicKeysArrayThumb);
 
             // Loaded before try, so if GetCertificates throws, nothing reaches the disposal in
             // finally.
-            List<X509Certificate2Tx> certs = _iTxCrossCrypto.GetCertificates(listOfCert, input);
+            List<X509Certificate2Tx> certs = _iTxCrossCrypto.GetCertificates(certFindParams, input);
 
             try
             {

@@ -9,7 +9,7 @@ using TxCrossCrypto.Interface.Data.InternalAbstract;
 using TA.TxCrossCrypto.Integration.Extensions;
 using TA.TxCrossCrypto.Integration.Model;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign;
 
@@ -66,12 +66,12 @@ public class MrSignAttachHandler : ProcessHandlerBase<MrSignAttachInputDto, MrSi
     {
         if (input.MethodName.Equals(MethodNames.MrSignAttach))
             return _iTxCrossCrypto.GetCertificateByThumbprint(input.CertThumb, input.StoreName,
-                _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+                _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
         
         // Each branch builds its own validator from the same input parameters.
         return _dcStatus.Exist ? _iTxCrossCrypto.GetCertificateByThumbprintInMachineStore(input.CertThumb, input.StoreName,
             _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input))) : 
             _iTxCrossCrypto.GetCertificateByThumbprint(input.CertThumb, input.StoreName,
-                _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+                _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
     }
 }

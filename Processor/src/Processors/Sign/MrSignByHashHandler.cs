@@ -8,7 +8,7 @@ using TA.TxCrossCrypto.Integration.Extensions;
 using TA.TxCrossCrypto.Integration.Model;
 using Microsoft.Extensions.DependencyInjection;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign;
 
@@ -40,7 +40,7 @@ public class MrSignByHashHandler : ProcessHandlerBase<MrSignByHashInputDto, MrSi
         await using var outData = new MemoryStream();
 
         using var cert = _iTxCrossCrypto.GetCertificateByThumbprint(input.CertThumb, input.StoreName, 
-            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
         
         // The decoded bytes are passed as the hash. Their length and algorithm are not checked
         // here.

@@ -8,7 +8,7 @@ using TxCrossCrypto.Interface;
 using TxCrossCrypto.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign;
 
@@ -38,7 +38,7 @@ public class MrSignHandler : ProcessHandlerBase<MrSignInputDto, MrSignOutputDto>
         
         // Opens the current user's store by name and searches it directly, rather than going
         // through GetCertificateByThumbprint as the other handlers do.
-        ITxCertStore store = _iTxCrossCrypto.OpenStore(X509Store.CurrentUser, input.StoreName);
+        ITxCertStore store = _iTxCrossCrypto.OpenStore(StoreLocation.CurrentUser, input.StoreName);
         using var cert = store.FindByThumb(input.CertThumb, _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)));
 
         // The stream is already at position 0 after construction from a byte array. The reset

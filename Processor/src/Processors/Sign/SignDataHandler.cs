@@ -7,7 +7,7 @@ using TA.TxCrossCrypto.Integration.Extensions;
 using TxCrossCrypto.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign;
 
@@ -42,7 +42,7 @@ public class SignDataHandler : ProcessHandlerBase<SignDataInputDto, SignDataOutp
         // The validator is built from the same input DTO, which carries any additional certificate
         // parameters.
         using var cert = _iTxCrossCrypto.GetCertificateByThumbprint(input.SignerCertificateThumbprint, input.StoreName, 
-            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
         
         _iTxCrossCrypto.Sign.Raw.SignData(inputDataInStream, outMem, cert);
         outMem.Position = 0;

@@ -46,9 +46,9 @@ public class SignSoapHandler : ProcessHandlerBase<SignSoapInputDto, SignSoapOutp
         try
         {
             inputContent.Position = 0;
-            var xmlSigner = _serializer.Deserialize<XmlSignerInfo>(input.XmlSigners);
+            var xmlSignerInfo = _serializer.Deserialize<XmlSignerInfo>(input.XmlSigners);
             // Each resulting XmlSigner owns a loaded certificate, which this handler must dispose.
-            xmlSigners = _iTxCrossCrypto.ConvertXmlSigners(xmlSigner, AdditionalCertParams.CreateDefaultInfoFromInputDto(input));
+            xmlSigners = _iTxCrossCrypto.ConvertXmlSigners(xmlSignerInfo, AdditionalCertParams.CreateDefaultInfoFromInputDto(input));
             
             _iTxCrossCrypto.Sign.Soap.Sign(inputContent, signedContent, xmlSigners);
             signedContent.Position = 0;

@@ -7,7 +7,7 @@ using TA.TxCrossCrypto.Integration.Extensions;
 using TxCrossCrypto.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign;
 
@@ -42,7 +42,7 @@ public class SignXmlHandler : ProcessHandlerBase<SignXmlInputDto, SignXmlOutputD
         // Lookup happens after both streams are allocated. A failed lookup only discards the
         // memory streams.
         using var cert = _iTxCrossCrypto.GetCertificateByThumbprint(input.CertThumb, input.StoreName,
-            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
         
         _iTxCrossCrypto.Sign.Xml.Sign(inputContent, signedContent, cert);
         signedContent.Position = 0;

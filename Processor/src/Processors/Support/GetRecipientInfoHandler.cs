@@ -36,7 +36,7 @@ namespace Processor.Processors.Support
             return new GetRecipientInfoOutputDto
             {
                 Recipients = recipientInfo
-                    .Select(re => new RecepientInfo {Issuer = re.Issuer, SerialNumber = re.SerialNumber}).ToList()
+                    .Select(recipient => new RecepientInfo {Issuer = recipient.Issuer, SerialNumber = recipient.SerialNumber}).ToList()
             };
         }
     }

@@ -25,12 +25,12 @@ namespace Processor.Processors.Support
             if (string.IsNullOrEmpty(input.SgnData))
                 throw new ArgumentException("Передан пустой контент для распаковки подписанного контента!");
 
-            await using var inputDat = new MemoryStream(Convert.FromBase64String(input.SgnData));
+            await using var inputData = new MemoryStream(Convert.FromBase64String(input.SgnData));
             
-            inputDat.Position = 0;
+            inputData.Position = 0;
 
             await using var exportedData = new MemoryStream();
-            _iTxCrossCrypto.VerifySign.Pkcs7.UnpackSignedFile(inputDat, exportedData);
+            _iTxCrossCrypto.VerifySign.Pkcs7.UnpackSignedFile(inputData, exportedData);
             exportedData.Position = 0;
 
             return new MrUnpackSignedFileOutputDto

@@ -10,7 +10,7 @@ namespace Processor.Processors.Token
     {
         public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.TokenInitialize };
 
-        public GetTokenInitializeHandler(System.IServiceProvider h)
+        public GetTokenInitializeHandler(System.IServiceProvider provider)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Processor.Processors.Token
     {
         public override string[] Methods { get; } = { global::Processor.Interfaces.Const.MethodNames.TokenGetCertificates };
 
-        public TokenGetCertificatesHandler(System.IServiceProvider h)
+        public TokenGetCertificatesHandler(System.IServiceProvider provider)
         {
         }
 

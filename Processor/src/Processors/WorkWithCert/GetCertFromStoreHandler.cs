@@ -29,10 +29,10 @@ namespace Processor.Processors.WorkWithCert
             // store location.
             var store = _iTxCrossCrypto.OpenStore(StoreLocation.CurrentUser, input.StoreName);
 
-            var re = store.GetAllCertificates(_iTxCrossCrypto.CreateValidator(
+            var certs = store.GetAllCertificates(_iTxCrossCrypto.CreateValidator(
                 AdditionalCertParams.CreateDefaultInfoFromInputDto(input, input.GostOnly)));
 
-            return Task.FromResult(new GetCertInfoOutputDto(CertConvertExtensions.ConvertIStoredCertToOutputDto(re, store)));
+            return Task.FromResult(new GetCertInfoOutputDto(CertConvertExtensions.ConvertIStoredCertToOutputDto(certs, store)));
         }
     }
 }

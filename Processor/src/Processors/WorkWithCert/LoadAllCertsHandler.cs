@@ -39,12 +39,12 @@ namespace Processor.Processors.WorkWithCert
             if (input.ServerTime != 0) dateValid = DateTime.FromFileTime(input.ServerTime);
             // Example: a reference date of 2 August gives a validity date of 2 February.
             dateValid = dateValid.AddMonths(-6);
-            var re = store.GetAllCertificates(_txCrossCrypto.CreateValidatorForReenroll(
+            var certs = store.GetAllCertificates(_txCrossCrypto.CreateValidatorForReenroll(
                     AdditionalCertParams.CreateDefaultInfoFromInputDto(input),
                     dateValid
                     ));
             _logger.LogTrace("Получили список сертификатов. Конвертим в выходной формат!");
-            var outPut = new OutputDto {CertDescriptions = CertConvertExtensions.ConvertCertsToLoadAllCertFormat(re)};
+            var outPut = new OutputDto {CertDescriptions = CertConvertExtensions.ConvertCertsToLoadAllCertFormat(certs)};
             _logger.LogTrace("Сконвертили в выходной формат. Работа закончена!");
             return Task.FromResult(outPut);
         }

@@ -29,13 +29,13 @@ namespace Processor.Processors.WorkWithCert
             if (string.IsNullOrEmpty(input.ThumbPrint))
                 throw new ArgumentException($"Передано пустое описание отпечатка сертификата!");
 
-            using var re = _iTxCrossCrypto.GetCertificateByThumbprint(input.ThumbPrint, 
+            using var cert = _iTxCrossCrypto.GetCertificateByThumbprint(input.ThumbPrint, 
                 input.StoreName,
                 _iTxCrossCrypto.CreateValidator(
                                  AdditionalCertParams.CreateDefaultInfoFromInputDto(input)),
                 StoreLocation.CurrentUser);
 
-            return Task.FromResult(new MrGetCertificateOutputDto {CertContentInB64 = Convert.ToBase64String(re.RawData)});
+            return Task.FromResult(new MrGetCertificateOutputDto {CertContentInB64 = Convert.ToBase64String(cert.RawData)});
         }
     }
 }

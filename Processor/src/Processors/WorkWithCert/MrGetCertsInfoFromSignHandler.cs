@@ -39,9 +39,9 @@ namespace Processor.Processors.WorkWithCert
 
             // Parsing reads the stream from its current position, so the rewind above has to come
             // first.
-            var resOf = store.GetCertsInfoFromSign(signContent);
+            var signerCerts = store.GetCertsInfoFromSign(signContent);
 
-            return new MrGetCertsInfoFromSignOutputDto(CertConvertExtensions.ConvertIStoredCertToOutputDto(resOf, store));
+            return new MrGetCertsInfoFromSignOutputDto(CertConvertExtensions.ConvertIStoredCertToOutputDto(signerCerts, store));
         }
     }
 }

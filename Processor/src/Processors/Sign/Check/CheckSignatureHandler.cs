@@ -10,7 +10,7 @@ using TxCrossCrypto.Interface.Base;
 using TxCrossCrypto.Interface.Data.InternalAbstract;
 using Microsoft.Extensions.DependencyInjection;
 
-using X509Store = System.Security.Cryptography.X509Certificates.StoreLocation;
+using StoreLocation = System.Security.Cryptography.X509Certificates.StoreLocation;
 
 namespace Processor.Processors.Sign.Check;
 
@@ -46,7 +46,7 @@ public class CheckSignatureHandler : ProcessHandlerBase<CheckSignatureInputDto, 
         signatureStream.Position = 0;
         
         using var cert = _iTxCrossCrypto.GetCertificateByThumbprint(input.SignerCertificateThumbprint, input.StoreName, 
-            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), X509Store.CurrentUser);
+            _iTxCrossCrypto.CreateValidator(AdditionalCertParams.CreateDefaultInfoFromInputDto(input)), StoreLocation.CurrentUser);
         
         // Only the certificate found by thumbprint is supplied for verification.
         var res = _iTxCrossCrypto.VerifySign.Pkcs7.VerifyDetached(contentStream, signatureStream, new List<X509Certificate2Tx> {cert});

@@ -35,7 +35,7 @@ namespace Processor.Processors.Sign.Check
             if (string.IsNullOrEmpty(input.Content)) throw new ArgumentException("Не передан оригинальный контент для проверки подписи!");
             if (string.IsNullOrEmpty(input.SgnContent)) throw new ArgumentException("Не передана контент подписи для проверки подписи!");
 
-            var certAdditionalCheck = CertInfoHelper.GetCertFindParamList(input.PublicKeysArrayBase64, input.PublicKeysArrayThumb);
+            var certFindParams = CertInfoHelper.GetCertFindParamList(input.PublicKeysArrayBase64, input.PublicKeysArrayThumb);
 
             await using var contentStream = new MemoryStream(Convert.FromBase64String(input.Content));
             await using var sgnContentStream = new MemoryStream(Convert.FromBase64String(input.SgnContent));
@@ -49,7 +49,7 @@ namespace Processor.Processors.Sign.Check
                 contentStream.Position = 0;
                 sgnContentStream.Position = 0;
                 //поиск сертификата известным нам способом
-                certs = _iTxCrossCrypto.GetCertificates(certAdditionalCheck, input);
+                certs = _iTxCrossCrypto.GetCertificates(certFindParams, input);
                 //проверка подписи    
                 checkSignResult = _iTxCrossCrypto.VerifySign.Pkcs7.VerifyDetached(contentStream, sgnContentStream, certs);
             }

@@ -28,12 +28,12 @@ namespace Processor.Processors.Support.TryLaunchAsAdmin
             return FastResult(error, false);
         }
 
-        protected Task<OutputDto> FastResult(string msg, bool flag = false, LogLevel logLevel = LogLevel.Information)
+        protected Task<OutputDto> FastResult(string msg, bool success = false, LogLevel logLevel = LogLevel.Information)
         {
             _logger.Log(logLevel, msg);
             return Task.FromResult(new OutputDto
             {
-                Success = flag,
+                Success = success,
                 Reason = msg
             });
         }
